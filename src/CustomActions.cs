@@ -36,10 +36,10 @@ namespace WiXSwingClientCustomActions
         {
 			session.Log("Begin DeletePropertyFile.");
 			// Must use the same folder and file name as WriteParameters.
-			String properyFilePath = Path.Combine(session.CustomActionData["APPLICATIONFOLDER"], "installconfig.properties");
-			if (File.Exists(properyFilePath)) {
+			String propertyFilePath = Path.Combine(session.CustomActionData["APPLICATIONFOLDER"], "installconfig.properties");
+			if (File.Exists(propertyFilePath)) {
 				try {
-					File.Delete(properyFilePath);
+					File.Delete(propertyFilePath);
 				}catch (Exception e) {
 					// Errors are only logged and the action still succeeds, so a leftover file
 					// never blocks uninstall.
