@@ -82,7 +82,7 @@ namespace WiXSwingClientCustomActions
 		
 		private static bool WriteParameters(Session session,Dictionary<String,String> readParameters) {
 			String filePath = Path.Combine(session.CustomActionData["APPLICATIONFOLDER"], "installconfig.properties");
-			session.Log("Path to save properties file to is " + filePath.ToString());
+			session.Log("Path to save properties file to is " + filePath);
 			try
 			{
 				// Overwrites any existing file, so a reinstall keeps only the parameters given
